@@ -104,6 +104,7 @@ namespace Library
             this.AcceptButton = this.PushOK;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.CancelButton = this.PushCancel;
+            this.Text = "Select a Color";
             this.ClientSize = new System.Drawing.Size(226, 200);
             this.ControlBox = false;
             this.Controls.Add(this.TextRGB);
@@ -119,7 +120,6 @@ namespace Library
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-            this.Text = "Select a Color";
             this.Load += new System.EventHandler(this.FormColor_Load);
             this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.FormColor_MouseUp);
             this.Paint += new System.Windows.Forms.PaintEventHandler(this.FormColor_Paint);
