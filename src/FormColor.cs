@@ -296,10 +296,14 @@ namespace Library
                         CA.Width *= 3;
                         CO.X += CSize.Width;
                     }
-                    // A new SolidBrush is created for each cell here.
-                    BGraph.FillRectangle(new SolidBrush(TC),CO.X,CO.Y,CA.Width,CA.Height);
+                    // A new SolidBrush is created for each cell here and released after use.
+                    using(SolidBrush TB = new SolidBrush(TC))
+                    {
+                        BGraph.FillRectangle(TB,CO.X,CO.Y,CA.Width,CA.Height);
+                    }
                 }
             }
+            BGraph.Dispose();
             // Selection marker: four small white bars with black edges. They sit at the edges of a
             // 24x24 image, leaving the centre open so the chosen cell stays visible.
             TSize = new Size(24,24);
@@ -321,6 +325,7 @@ namespace Library
             CO.Y = TSize.Height-CA.Width;
             TGraph.FillRectangle(Brushes.Black,CO.X,CO.Y,CA.Height,CA.Width);
             TGraph.FillRectangle(Brushes.White,CO.X+1,CO.Y+1,CA.Height-2,CA.Width-2);
+            TGraph.Dispose();
             SPos = new Point(0,0);
             SColor = 0;
             // Runs the setter so SPos, the sample panel and the text box all start out consistent.
