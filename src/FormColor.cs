@@ -5,9 +5,6 @@ using System.Windows.Forms;
 
 namespace Library
 {
-    /// <summary>
-    /// Cell size in pixels: each palette cell is drawn 4 wide by 2 high.
-    /// </summary>
     public class FormColor : Form
     {
         private System.ComponentModel.IContainer components = null;
@@ -135,6 +132,9 @@ namespace Library
         /// </summary>
         private string IName;
         public InitFile Init;
+        /// <summary>
+        /// Cell size in pixels: each palette cell is drawn 4 wide by 2 high.
+        /// </summary>
         private Size CSize;
         private Size PSize;
         /// <summary>
