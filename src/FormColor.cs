@@ -171,9 +171,7 @@ namespace Library
         public FormColor()
         {
             InitializeComponent();
-            AssemblyInfo Asm = new AssemblyInfo();
-            string IPath = Asm.RPath;
-            IName = IPath + "LibFormCrop.Init";
+            IName = new AssemblyInfo().RPath + "LibFormCrop.Init";
             Init = new InitFile();
             CSize = new Size(4,2);
             PSize = new Size(49,63);
@@ -356,16 +354,7 @@ namespace Library
                         int g = tg - ((c&65280)>>8);
                         int bl = tb - ((c&16711680)>>16);
                         int d = r*r + g*g + bl*bl;
-                        bool OK = false;
-                        if(a == 0 && b == 0)
-                        {
-                            OK = true;
-                        }
-                        else if(d < td)
-                        {
-                            OK = true;
-                        }
-                        if(OK)
+                        if((a == 0 && b == 0) || d < td)
                         {
                             td = d;
                             SPos.X = a;
@@ -485,16 +474,11 @@ namespace Library
             int r = i&255;
             int g = (i&65280)>>8;
             int b = (i&16711680)>>16;
-            Color C = Color.FromArgb(r,g,b);
-            return C;
+            return Color.FromArgb(r,g,b);
         }
         private int IntFromColor(Color c)
         {
-            int r = c.R;
-            int g = c.G;
-            int b = c.B;
-            int i = r + (g<<8) + (b<<16);
-            return i;
+            return c.R + (c.G<<8) + (c.B<<16);
         }
         /// <summary>
         /// The hex text is read as RRGGBB, so red comes from the high byte. This is the reverse of
@@ -506,14 +490,12 @@ namespace Library
             int r = (x&16711680)>>16;
             int g = (x&65280)>>8;
             int b = x&255;
-            Color C = Color.FromArgb(r,g,b);
-            return C;
+            return Color.FromArgb(r,g,b);
         }
         private string HexFromColor(Color c)
         {
             // Two digits per channel in R, G, B order. This matches what ColorFromHex parses.
-            string h = TextForm.SetHex(c.R,2) + TextForm.SetHex(c.G,2) + TextForm.SetHex(c.B,2);
-            return h;
+            return TextForm.SetHex(c.R,2) + TextForm.SetHex(c.G,2) + TextForm.SetHex(c.B,2);
         }
     }
 }
