@@ -1,5 +1,4 @@
 using System;
-using Library;
 using System.Drawing;
 using System.Windows.Forms;
 
